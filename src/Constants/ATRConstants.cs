@@ -1,0 +1,14 @@
+namespace eIDSigner.Constants;
+
+public static class ATRConstants
+{
+    /// <summary>
+    /// This pattern is 13 bytes long. Compare it with the trimmed ATR from GetBytes, not the
+    /// untrimmed buffer.
+    /// </summary>
+    public static readonly byte[] BytesV17 = [0x3B, 0x98, 0x13, 0x40, 0x0A, 0xA5, 0x03, 0x01, 0x01, 0x01, 0xAD, 0x13, 0x11];
+    /// <summary>
+    /// This pattern is 20 bytes long, so the two patterns also differ in length.
+    /// </summary>
+    public static readonly byte[] BytesV18 = [0x3B, 0x7F, 0x96, 0x00, 0x00, 0x80, 0x31, 0x80, 0x65, 0xB0, 0x85, 0x04, 0x01, 0x20, 0x12, 0x0F, 0xFF, 0x82, 0x90, 0x00];
+}

@@ -1,0 +1,108 @@
+namespace eIDSigner.IO.AllowList;
+
+/// <summary>
+/// Holds PEM certificate text compiled into the binary as string constants, so the pinned list
+/// cannot change without rebuilding and redeploying the application.
+/// </summary>
+public static class RalneZa
+{
+    /// <summary>
+    /// The raw string literal keeps the blank lines before the BEGIN marker and after the END
+    /// marker, so any parser given this value must accept surrounding whitespace. Replacing the
+    /// certificate means replacing the whole block, markers included. Any edit to the Base64 body
+    /// changes the certificate and breaks matching against it.
+    /// </summary>
+    public const string RalneZa2026 = 
+"""
+
+-----BEGIN CERTIFICATE-----
+MIIHtjCCBp6gAwIBAgIMSJPVtlJtuBNEEgh3MA0GCSqGSIb3DQEBCwUAMFAxCzAJ
+BgNVBAYTAkJFMRkwFwYDVQQKExBHbG9iYWxTaWduIG52LXNhMSYwJAYDVQQDEx1H
+bG9iYWxTaWduIFJTQSBPViBTU0wgQ0EgMjAxODAeFw0yNTEwMDgwOTQ4MzdaFw0y
+NjExMDkwOTQ4MzZaMG8xCzAJBgNVBAYTAkJFMRgwFgYDVQQIEw9XZXN0LVZsYWFu
+ZGVyZW4xDzANBgNVBAcTBkJydWdnZTEZMBcGA1UEChMQVmFuZGVuIEJyb2VsZSBO
+VjEaMBgGA1UEAwwRKi52YW5kZW5icm9lbGUuYmUwggIiMA0GCSqGSIb3DQEBAQUA
+A4ICDwAwggIKAoICAQClQvNhEp0EX/rnhoUo7OQRRoKExTRz+jHA2jC8EeuqT6sZ
+HdthB/Rg5BWMQ5VnLYKrKanGjV65dgNi8z50m4px6DcbzfOTn5JuPU8/9jJjkUT2
+32ZFYtC3uYDY3R2/9Bsu9jEHjQ7oY/tBK+Z/dZAlvm1VDtEZgOXpSiFXdcLF18sW
+QjOPLkkn2eBg/DAnJ6N+GIbLTPnAlbtJW/MZknh1RW92qV3U3BX/pgrmVuNCBhcf
+V7yIz5rtRQZs8diFxK83jMChDeJUWCU+tqUgiz9k+H6an/IjZXbEgn3dDNRao6WF
+e3CuC81txiaJ5Sm4JtePpcK2+2bK/1aFflqKwvYGM3ipZEbTvSy0mYX59ppbXYVP
+l2f6qkSgWcLvN1LPcD08Itiz2JzdLCpkMYzlGuGDiglD1kKhSGECb+4pefbBOWr1
+/ub6z93TYtSCeubBhv+1ilRoGvvg3vBriPbLBHuRW3yHUaN0qt+UgmJDeg73XVcx
+y2vnTr5iUfDSb+KN/dkXuYWmI/by8or0bTZYVzDEAxeusrUT44X/Os2P49jOP+W1
+WhTdQx9h5JZqe1KQEGwzFH5IOpQZc5TeQjOYe+7BsM4I3c+/gpGzh5j5iNnfKNlX
+WGvDiu3KZ933YXVItBYND5Nkd/YVOcRe5zqLbMkgUTp7rO9T9WTBDB/j8/N/VwID
+AQABo4IDbzCCA2swDgYDVR0PAQH/BAQDAgWgMAwGA1UdEwEB/wQCMAAwgY4GCCsG
+AQUFBwEBBIGBMH8wRAYIKwYBBQUHMAKGOGh0dHA6Ly9zZWN1cmUuZ2xvYmFsc2ln
+bi5jb20vY2FjZXJ0L2dzcnNhb3Zzc2xjYTIwMTguY3J0MDcGCCsGAQUFBzABhito
+dHRwOi8vb2NzcC5nbG9iYWxzaWduLmNvbS9nc3JzYW92c3NsY2EyMDE4MFYGA1Ud
+IARPME0wQQYJKwYBBAGgMgEUMDQwMgYIKwYBBQUHAgEWJmh0dHBzOi8vd3d3Lmds
+b2JhbHNpZ24uY29tL3JlcG9zaXRvcnkvMAgGBmeBDAECAjA/BgNVHR8EODA2MDSg
+MqAwhi5odHRwOi8vY3JsLmdsb2JhbHNpZ24uY29tL2dzcnNhb3Zzc2xjYTIwMTgu
+Y3JsMEIGA1UdEQQ7MDmCESoudmFuZGVuYnJvZWxlLmJlghN3d3cudmFuZGVuYnJv
+ZWxlLmJlgg92YW5kZW5icm9lbGUuYmUwHQYDVR0lBBYwFAYIKwYBBQUHAwEGCCsG
+AQUFBwMCMB8GA1UdIwQYMBaAFPjvf/LNeGeo3m+PJI2I8YcDArPrMB0GA1UdDgQW
+BBS9TQG14h8wkmed0jq2PwhI49y2lTCCAXwGCisGAQQB1nkCBAIEggFsBIIBaAFm
+AHUAlE5Dh/rswe+B8xkkJqgYZQHH0184AgE/cmd9VTcuGdgAAAGZwzkS5AAABAMA
+RjBEAiBb9/8VeC3eBTsThodQxotmoJWsPy7rWFH/ZPRVn5ZifAIgUmJ/ATSEqbpy
+Ppbxt8aF0gclm/FhrIWzkBoG1iNVRIcAdgDLOPcViXyEoURfW8Hd+8lu8ppZzUcK
+aQWFsMsUwxRY5wAAAZnDORLxAAAEAwBHMEUCIEWXviBzpHYAMhOMHZ/wTXgAsluM
+Fls2jvvqfyiUxvzOAiEA+exLwVMG+8q4dYjBzEwIyVxULCWfIWTSbzyTjydT0DEA
+dQDCMX5XRRmjRe5/ON6ykEHrx8IhWiK/f9W1rXaa2Q5SzQAAAZnDORLaAAAEAwBG
+MEQCIAzN7pJuzMQJvGPkdhYxuvzkBsLElb6rynLS7ZOonaTSAiA8IhF+dvW6GiK3
+pDFL54r1kXY5/dH7h8f28VWIp9uvazANBgkqhkiG9w0BAQsFAAOCAQEAE3o6/SeZ
+Tq26kxntqoZiHxlgR7/1C23Gm9v3976E6hBFm7sbeo0oA042rL3WizTuAEe00V4R
++/gLzkJcKjLyQFfm0YGsizBUq8YORFO8bP9qQo5A28gmGZUtdHheslZg+WEBHXY4
++5xlk+lDAsO7VCT3eSm8y2/ViIlhtoyXQE8SGvRiODlO4rfA65HwW3KbR2Qk0d/u
+t/A/fGwHODSwdFQ/D8M1Hgo0GH3LhxXGClDim5qaANUs9xs5MXYw9efglGqtGieB
+2XvmrF/h1Lqq3WCPGtbJq7SO2FF5yl4Qp3ceXdOJDVOA4YwB1WI1Q12/YQD8GlCk
+Q6qm8OupLlM35A==
+-----END CERTIFICATE-----
+
+""";
+
+    /// <summary>
+    /// Follows the same format rules as the constant above. Keep each certificate in its own
+    /// constant so that one can be rotated without touching the other.
+    /// </summary>
+    public const string RalneZaRootCa2035 =
+"""
+
+-----BEGIN CERTIFICATE-----
+MIIF3zCCA8egAwIBAgIQQBt2GQ84EpJDLzd5PgdrBDANBgkqhkiG9w0BAQsFADAg
+MR4wHAYDVQQDExVWYW5kZW4gQnJvZWxlIFJvb3QgQ0EwHhcNMTUwNTA2MTE0MjAw
+WhcNMzUwNTA2MTE0MjAwWjAgMR4wHAYDVQQDExVWYW5kZW4gQnJvZWxlIFJvb3Qg
+Q0EwggIiMA0GCSqGSIb3DQEBAQUAA4ICDwAwggIKAoICAQCXyNwKuYWC7AdzxGsA
+CUmZD3WM3t/gCd1hOshFl+QXLCeeuuejgWFowCT5JVmTPZHZu+A35sAC2PU3Bbjo
+OF1KxB9j/B2s44zE/nD6KOIFHOQEFkzny1h1sraXqpchxUVcPGB0G2WTFlIFOC+F
+nR+8jxhZtzjOaaHUaTStjqdbLMmlyx8D9NADEc0k28xIOq5sdo/LJjEYnIkg785u
+jaKPM6lRZBIBuIX/oRcLVfMQibecghLHv9JABH8QO8ieIoEm4Yoc5zRLWc5FyvvY
+wbTFLnuHvyXZEmwqNCDhCJtVCsxaUqvW6xvws4sFgNFFNIEKvZOv+3gIJ0asq2Dl
+Mi6oDCtyOCiDUqh9QF6XBbbokf58TMrn0h+COme2zePIiMncrqMjmNs49/9nUjZz
+9URFyEOruoXahTrr00qsHQO/MupNvKMVLQBb+rIbKxiRjTxY6mfq/thYmRvV8rgI
+Yix9M7aWc8L1fqy5ijKtFcli6oza1CebzGB3WgqB9Rv6tI8DTwKBtVcLDb7mYQQI
+ZNWCbUiQXaFXZJ17pj+jemKv5MutG+B/RPSbIfZMpf15AgG7YAa9R/Gs2mj4+du6
+Xh/z748zskI0Iz4KGt5OYjjrutd9chxAQglbgxAjy1yzqNWeRRLgRpkbmOi71NdE
+fVxp0cVExFy0/vu5LRTuesWpvQIDAQABo4IBEzCCAQ8wDwYDVR0TAQH/BAUwAwEB
+/zAdBgNVHQ4EFgQUt/i41ufQulbhgR7tIHnyZ/74iuwwVwYDVR0jBFAwToAUt/i4
+1ufQulbhgR7tIHnyZ/74iuyhJKQiMCAxHjAcBgNVBAMTFVZhbmRlbiBCcm9lbGUg
+Um9vdCBDQYIQQBt2GQ84EpJDLzd5PgdrBDALBgNVHQ8EBAMCAQYwRAYDVR0fBD0w
+OzA5oDegNYYzaHR0cHM6Ly9jcmxzLnZhbmRlbmJyb2VsZS5iZS9WYW5kZW5Ccm9l
+bGVSb290Q0EuY3JsMBEGCWCGSAGG+EIBAQQEAwIABzAeBglghkgBhvhCAQ0EERYP
+eGNhIGNlcnRpZmljYXRlMA0GCSqGSIb3DQEBCwUAA4ICAQA8jUplqBZj73ePf/b5
+Ft039nkKvbQN1BnxMp+l3JvoiBp7GjflLnWCPZl38jWqBoKJ2EDZtzU7ty4xrn6w
+Gc93foDmO2cbzKORPXt6rOlcP1JnJikkSG8n1FPc/LqySFpVidPKPD32np52+vN4
+buJuokq7V7ON1rNLXmXkIQ48iZeAQN4ih+7AYMIXGUYR2L5tOQNukTJYfAPHRWsx
+cnaBog+DRb9C+GKsy+Ym1Npl6rvqgxRrpza5UdY7VprkWCwHGbGSV3ys34W0BS18
+P3+U8Be3OC105yTD9ie+lyeejWK/hSu+6toQAWG6AX5U2cfrtIolkzDBfhh03Aza
+3IljQqTzPUfmYvWnF4whuF1KEzhhgvsIXplpAJw3kdPVjI8q1pvXvp/FrfeTyHHf
+0Zl/0ci878jU/4UAQ8wGpSYcTB9kbAfpp+/2AVa+rABNiw45kOQSv4Gh1rd4ElZR
+tq1kQFOlL6i3Ajee2bV5OCgSDEj7SZ6N6jfL4F5DZeDqsOwaz37yps0nPcfc1s+z
+Wxwlc08G0z8D2Yj1QQR7dHMHPBAXKpnC2l291TT50ZwAYDfS3PwjMINrf+p3oHmh
+UF5T/LmXpj0mbRjuFK9xOx1wbrzfqxcRDR/Oy0dQQOWFy4isHWmdXhLXxuoYKZEB
+IH6zMt4vsTEjAPYo+RiSAavVyg==
+-----END CERTIFICATE-----
+
+""";
+}

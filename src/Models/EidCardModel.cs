@@ -12,7 +12,7 @@ public class EidCardModel
     {
         ATR = atr;
 
-        // Only an exact ATR match counts as version two; any other ATR is treated as version one.
-        Version = atr.SequenceEqual(ATRConstants.BytesV18) ? CardVersion.TWO : CardVersion.ONE;
+        // Only an exact match with the V18 ATR counts as V18; any other ATR is treated as V17.
+        Version = atr.SequenceEqual(ATRConstants.BytesV18) ? CardVersion.V18 : CardVersion.V17;
     }
 }

@@ -149,7 +149,7 @@ namespace eIDSigner.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Ondertekenen bevestigen voor meerdere (00) documenten?.
+        ///   Looks up a localized string similar to Ondertekenen bevestigen voor meerdere ({0}) documenten?.
         /// </summary>
         public static string confirmMultiSignMessage {
             get {
@@ -437,7 +437,7 @@ namespace eIDSigner.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Aantal documenten.
+        ///   Looks up a localized string similar to Document {0} van {1}.
         /// </summary>
         public static string numberOfDocuments {
             get {

@@ -102,7 +102,8 @@ namespace eIDSigner.Test
 
         public Slot[] GetSlotsWithToken()
         {
-            return [];
+            // The file stands for the one token.
+            return [new Slot()];
         }
 
         public bool AllowCertificateCaching { get; set; }

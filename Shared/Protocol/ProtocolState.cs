@@ -1,0 +1,9 @@
+namespace eIDSigner.Shared.Protocol;
+
+public enum ProtocolState
+{
+    unknown,
+    lockAwaited,
+    waitForSignCertificates,
+    waitForServerSignature
+}

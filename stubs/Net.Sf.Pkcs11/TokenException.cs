@@ -1,7 +1,6 @@
 // Stand-in for the Net.Sf.Pkcs11 wrapper library (no registry serves it): the PKCS#11 work is
 // handed on to the NuGet package Pkcs11Interop.
 using Net.Pkcs11Interop.Common;
-using Net.Sf.Pkcs11.Wrapper;
 
 namespace Net.Sf.Pkcs11;
 

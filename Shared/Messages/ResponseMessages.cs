@@ -10,6 +10,11 @@ public class SignCertificatesRequestMessage : ProtocolMessage
     public bool IncludeAddress { get; set; }
     public bool IncludePhoto { get; set; }
     public bool IncludeIntegrityData { get; set; }
+
+    /// <summary>
+    /// What the service uses the card holder's identity for; the service may leave it out.
+    /// </summary>
+    public string? IdentityUsageData { get; set; }
 }
 
 public class SignRequestMessage : ProtocolMessage

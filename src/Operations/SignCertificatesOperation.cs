@@ -31,6 +31,14 @@ namespace eIDSigner.Operations
                     IntegrityData = signCertificatesRequestMessage.IncludeIntegrityData
                 };
 
+                // The user is asked before the card holder's identity is read; No cancels the
+                // session, as declining a batch does in Controller.
+                if (eidDataRequest.Identity && !Ctrl.View.PrivacyQuestion(eidDataRequest.Address, eidDataRequest.Photo, signCertificatesRequestMessage.IdentityUsageData))
+                {
+                    Ctrl.SendCancelMessage();
+                    return new FinishedMessage(ErrorCode.userCancelled);
+                }
+
                 var slot = Ctrl.WaitForEid();
                 if (slot is null)
                     throw new NoTokenException();

@@ -1,5 +1,6 @@
 // Stand-in for the Net.Sf.Pkcs11 wrapper library (no registry serves it): the PKCS#11 work is
 // handed on to the NuGet package Pkcs11Interop.
+using System.Collections.Concurrent;
 using Net.Pkcs11Interop.HighLevelAPI;
 using Net.Sf.Pkcs11.Objects;
 using Net.Sf.Pkcs11.Wrapper;
@@ -16,9 +17,15 @@ public class Session : IDisposable
     Mechanism? _signMechanism;
     PrivateKey? _signKey;
 
+    /// <summary>
+    /// The sessions open now, by handle.
+    /// </summary>
+    internal static readonly ConcurrentDictionary<ulong, Session> Open = new();
+
     internal Session(ISession session)
     {
         _session = session;
+        Open[session.SessionId] = this;
     }
 
     public ulong HSession => _session.SessionId;
@@ -59,6 +66,17 @@ public class Session : IDisposable
         return TokenException.Wrap(() => _session.Sign(mechanism, _signKey.Handle, data));
     }
 
+    /// <summary>
+    /// The value of the first data object with this label, or an empty value when there is none.
+    /// </summary>
+    internal byte[] ReadData(string label)
+    {
+        FindObjectsInit([new ObjectClassAttribute(CKO.DATA), new CharArrayAttribute(CKA.LABEL) { Value = label.ToCharArray() }]);
+        var found = FindObjects(1);
+        FindObjectsFinal();
+        return found.Length > 0 ? ((Data)found[0]).Value.Value ?? [] : [];
+    }
+
     P11Object CreateObject(IObjectHandle handle)
     {
         var objectClass = (CKO)_session.GetAttributeValue(handle, [InteropCKA.CKA_CLASS])[0].GetValueAsUlong();
@@ -78,6 +96,7 @@ public class Session : IDisposable
 
     public void Dispose()
     {
+        Open.TryRemove(_session.SessionId, out _);
         _session.Dispose();
     }
 }

@@ -43,22 +43,23 @@ public sealed class TestChain
 }
 
 /// <summary>
-/// A fresh SoftHSM2 token that stands for the card: an RSA key and its certificate labelled
-/// Signature, certificates labelled CA and Root, and a data file labelled DATA_FILE.
+/// Two fresh SoftHSM2 tokens that stand for cards: each with a key and its certificate labelled
+/// Signature, certificates labelled CA and Root, a data file labelled DATA_FILE and the card's
+/// answer-to-reset labelled ATR. The first is a V17 card with an RSA key, the second a V18 card with
+/// an ECDSA P-256 key.
 /// </summary>
 public sealed class SoftHsmCard
 {
     [DllImport("libc")]
     static extern int setenv(string name, string value, int overwrite);
 
-    public RSA Key { get; } = RSA.Create(2048);
     public TestChain Chain { get; }
+    public TestChain ChainV18 { get; }
     public byte[] DataFile { get; } = RandomNumberGenerator.GetBytes(300);
     public string Folder { get; } = Directory.CreateTempSubdirectory("eidsigner-card-").FullName;
 
     public SoftHsmCard()
     {
-        Chain = new TestChain(Key);
         string tokens = Directory.CreateDirectory(Path.Combine(Folder, "tokens")).FullName;
         string config = Path.Combine(Folder, "softhsm2.conf");
         File.WriteAllText(config, $"directories.tokendir = {tokens}\nobjectstore.backend = file\n");
@@ -66,19 +67,31 @@ public sealed class SoftHsmCard
         setenv("SOFTHSM2_CONF", config, 1);
         Environment.SetEnvironmentVariable("SOFTHSM2_CONF", config);
 
-        string module = Path.Combine(AppContext.BaseDirectory, Pkcs11Modules.PlatformBased);
-        File.WriteAllText(Path.Combine(Folder, "key.pem"), Key.ExportPkcs8PrivateKeyPem());
-        File.WriteAllBytes(Path.Combine(Folder, "Signature"), Chain.Signature.RawData);
-        File.WriteAllBytes(Path.Combine(Folder, "CA"), Chain.Ca.RawData);
-        File.WriteAllBytes(Path.Combine(Folder, "Root"), Chain.Root.RawData);
-        File.WriteAllBytes(Path.Combine(Folder, "DATA_FILE"), DataFile);
+        using var key = RSA.Create(2048);
+        Chain = AddToken("card", key, ATRConstants.BytesV17);
+        using var keyV18 = ECDsa.Create(ECCurve.NamedCurves.nistP256);
+        ChainV18 = AddToken("cardV18", keyV18, ATRConstants.BytesV18);
+    }
 
-        Run("softhsm2-util", "--init-token", "--free", "--label", "card", "--so-pin", "1234", "--pin", "1234");
+    TestChain AddToken(string token, AsymmetricAlgorithm key, byte[] atr)
+    {
+        var chain = new TestChain(key);
+        string module = Path.Combine(AppContext.BaseDirectory, Pkcs11Modules.PlatformBased);
+        string folder = Directory.CreateDirectory(Path.Combine(Folder, token)).FullName;
+        File.WriteAllText(Path.Combine(folder, "key.pem"), key.ExportPkcs8PrivateKeyPem());
+
+        Run("softhsm2-util", "--init-token", "--free", "--label", token, "--so-pin", "1234", "--pin", "1234");
         // Visible without login, as the key on the card.
-        Run("p11tool", "--provider", module, "--login", "--set-pin=1234", "--write", "pkcs11:token=card",
-            "--load-privkey", Path.Combine(Folder, "key.pem"), "--label", "Signature", "--no-mark-private");
-        foreach (var (label, type) in new[] { ("Signature", "cert"), ("CA", "cert"), ("Root", "cert"), ("DATA_FILE", "data") })
-            Run("pkcs11-tool", "--module", module, "--login", "--pin", "1234", "--write-object", Path.Combine(Folder, label), "--type", type, "--label", label);
+        Run("p11tool", "--provider", module, "--login", "--set-pin=1234", "--write", "pkcs11:token=" + token,
+            "--load-privkey", Path.Combine(folder, "key.pem"), "--label", "Signature", "--no-mark-private");
+        foreach (var (label, type, value) in new[] { ("Signature", "cert", chain.Signature.RawData), ("CA", "cert", chain.Ca.RawData),
+                     ("Root", "cert", chain.Root.RawData), ("DATA_FILE", "data", DataFile), ("ATR", "data", atr) })
+        {
+            File.WriteAllBytes(Path.Combine(folder, label), value);
+            Run("pkcs11-tool", "--module", module, "--token-label", token, "--login", "--pin", "1234",
+                "--write-object", Path.Combine(folder, label), "--type", type, "--label", label);
+        }
+        return chain;
     }
 
     static void Run(string program, params string[] arguments)
@@ -105,7 +118,9 @@ public class CardTests(SoftHsmCard card) : IClassFixture<SoftHsmCard>
         using var signer = Assert.IsType<BeidMwSigner>(SignerFactory.CreateSigner());
         Environment.SetEnvironmentVariable("EIDSIGNER_P12_FILE", null);
 
-        signer.OpenSession(Assert.Single(signer.GetSlotsWithToken()));
+        OpenCard(signer, card.Chain);
+        Assert.Equal(CardVersion.V17, signer.EidCardModel.Version);
+        Assert.Equal(ATRConstants.BytesV17, signer.EidCardModel.ATR);
         Assert.Equal(card.Chain.Signature.RawData, signer.ReadCert("Signature"));
         Assert.Equal(card.Chain.Ca.RawData, signer.ReadCert("CA"));
         Assert.Equal(card.Chain.Root.RawData, signer.ReadCert("Root"));
@@ -118,10 +133,28 @@ public class CardTests(SoftHsmCard card) : IClassFixture<SoftHsmCard>
     }
 
     [Fact]
-    public void CardVersionFollowsTheAnswerToReset()
+    public void V18CardSignsWithItsEcdsaKey()
     {
-        Assert.Equal(CardVersion.V18, new EidCardModel(ATRConstants.BytesV18).Version);
-        Assert.Equal(CardVersion.V17, new EidCardModel(ATRConstants.BytesV17).Version);
+        using var signer = Assert.IsType<BeidMwSigner>(SignerFactory.CreateSigner());
+        OpenCard(signer, card.ChainV18);
+        Assert.Equal(CardVersion.V18, signer.EidCardModel.Version);
+
+        byte[] digest = SHA256.HashData("document"u8);
+        byte[] signature = signer.Sign("sha256", digest);
+
+        Assert.True(card.ChainV18.Signature.GetECDsaPublicKey()!.VerifyHash(digest, signature));
+    }
+
+    /// <summary>
+    /// Opens the session with the token whose Signature certificate is that of the chain.
+    /// </summary>
+    static void OpenCard(BeidMwSigner signer, TestChain chain)
+    {
+        signer.OpenSession(signer.GetSlotsWithToken().Single(slot =>
+        {
+            signer.OpenSession(slot);
+            return chain.Signature.RawData.SequenceEqual(signer.ReadCert("Signature"));
+        }));
     }
 }
 

@@ -16,11 +16,13 @@ public struct CK_ATR
 public class Pkcs11Module
 {
     /// <summary>
-    /// PKCS#11 has no call for a card's answer-to-reset, so the token of this stand-in has none
-    /// and this answers an empty one.
+    /// The eID card's module shows the card's answer-to-reset as a data object labelled ATR: this
+    /// answers its value on the token of the open session with that handle, or an empty ATR when
+    /// the token has none.
     /// </summary>
     public CK_ATR GetATR(ulong hSession)
     {
-        return new CK_ATR { bytes = [], length = 0 };
+        byte[] atr = Session.Open[hSession].ReadData("ATR");
+        return new CK_ATR { bytes = atr, length = (uint)atr.Length };
     }
 }

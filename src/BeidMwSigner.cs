@@ -357,7 +357,8 @@ namespace eIDSigner
         {
             try
             {
-                RegistryKey key = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Default).CreateSubKey(@"SOFTWARE\BEID\general");
+                using RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Default);
+                using RegistryKey key = baseKey.CreateSubKey(@"SOFTWARE\BEID\general");
                 // Registry and permission errors are swallowed. Failing to set the language is not
                 // fatal.
                 key.SetValue("language", culture.TwoLetterISOLanguageName);

@@ -47,7 +47,7 @@ namespace eIDSigner.Operations
                 Ctrl.View.SetStatusMessage(Status.busy, Resources.readingIdentity);
 
                 // The three certificate reads always count; each optional file read adds one step.
-                // Example: identity, address and integrity give 3+1+1+1+1 = 7.
+                // Example: identity, address and integrity give 3+1+1+1+1+1 = 8.
                 int maxProgress = 3;
                 if (eidDataRequest.Identity)
                     maxProgress += 1;
@@ -58,6 +58,8 @@ namespace eIDSigner.Operations
                 if (eidDataRequest.Address && eidDataRequest.IntegrityData)
                     maxProgress += 1;
                 if (eidDataRequest.Photo)
+                    maxProgress += 1;
+                if ((eidDataRequest.Identity || eidDataRequest.Address) && eidDataRequest.IntegrityData)
                     maxProgress += 1;
                 Ctrl.View.ResetProgress(maxProgress);
 
@@ -138,8 +140,7 @@ namespace eIDSigner.Operations
                 data.PhotoFile = Ctrl.Signer.ReadData("PHOTO_FILE");
                 Ctrl.View.IncreaseProgress();
             }
-            // The NRN certificate read is not included in maxProgress, so the bar can exceed its
-            // maximum by one step.
+            // The NRN certificate is read whenever a sign file was, which maxProgress counts too.
             if (data.IdentitySignFile is not null || data.AddressSignFile is not null)
             {
                 Ctrl.View.AddDetailMessage("Reading NRN certificate file", true);

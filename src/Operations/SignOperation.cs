@@ -8,7 +8,6 @@ using eIDSigner.UI;
 using eIDSigner.Utils;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using X509CertificateLoader = System.Security.Cryptography.X509Certificates.X509CertificateLoader;
 
 namespace eIDSigner.Operations
 {

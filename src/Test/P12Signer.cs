@@ -6,7 +6,6 @@ using eIDSigner.Utils;
 using Net.Sf.Pkcs11;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using X509CertificateLoader = System.Security.Cryptography.X509Certificates.X509CertificateLoader;
 
 namespace eIDSigner.Test
 {
@@ -57,19 +56,19 @@ namespace eIDSigner.Test
                 throw new InvalidOperationException("No signing certificate found");
             }
 
-            var eCsa = _signingCertificate.GetECDsaPrivateKey();
-            if (eCsa != null)
+            var ecdsa = _signingCertificate.GetECDsaPrivateKey();
+            if (ecdsa != null)
             {
                 // The hash algorithm is not passed for ECDSA, since the digest alone is signed.
-                return eCsa.SignHash(digest);
+                return ecdsa.SignHash(digest);
             }
 
             var rsa = _signingCertificate.GetRSAPrivateKey();
             if (rsa != null)
             {
                 // Normalizes names like "sha-256" to "SHA256" so they match HashAlgorithmName.
-                var hashHame = new HashAlgorithmName(hashAlgorithm.ToUpper().Replace("-", ""));
-                return rsa.SignHash(digest, hashHame, RSASignaturePadding.Pkcs1);
+                var hashName = new HashAlgorithmName(hashAlgorithm.ToUpper().Replace("-", ""));
+                return rsa.SignHash(digest, hashName, RSASignaturePadding.Pkcs1);
             }
 
             throw new NotSupportedException();

@@ -237,7 +237,7 @@ namespace eIDSigner
 
         PrivateKey GetPrivateKey()
         {
-            var type = new CharArrayAttribute(CKA.LABEL)
+            var label = new CharArrayAttribute(CKA.LABEL)
             {
                 Value = "Signature".ToCharArray()
             };
@@ -246,19 +246,18 @@ namespace eIDSigner
             if (_session == null)
                 throw new InvalidOperationException("Session not initialized.");
 
-            _session.FindObjectsInit([type, objclass]);
-            P11Object[] certs;
-            var certsList = new List<P11Object>();
-            while ((certs = _session.FindObjects(1)).Length > 0)
+            _session.FindObjectsInit([label, objclass]);
+            P11Object[] found;
+            var keys = new List<P11Object>();
+            while ((found = _session.FindObjects(1)).Length > 0)
             {
-                certsList.Add(certs[0]);
+                keys.Add(found[0]);
             }
             _session.FindObjectsFinal();
 
             // This throws if the card holds no private key labelled "Signature". When there are
             // several, the first one is used.
-            var key = certsList[0];
-            return (PrivateKey)key;
+            return (PrivateKey)keys[0];
         }
 
         byte[] ApplyPrefix(string hashAlgorithm, byte[] digest)

@@ -90,10 +90,10 @@ namespace eIDSigner.Operations
                 Ctrl.Signer.CloseSession(false);
 
                 Ctrl.View.SetProgressIndeterminate();
-                SignCertificatesDataMessage signatureDataMessage = new SignCertificatesDataMessage(
+                SignCertificatesDataMessage signCertificatesDataMessage = new SignCertificatesDataMessage(
                     signCertData, citizenCaCertData, rootCaCertData, eidData);
 
-                return Ctrl.SendMessage(signatureDataMessage);
+                return Ctrl.SendMessage(signCertificatesDataMessage);
             }
             finally
             {

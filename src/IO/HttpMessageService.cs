@@ -56,7 +56,7 @@ namespace eIDSigner.IO
 					Log("Retrying sending of message to service");
 				}
 
-				// Ultimo tentativo: lascia propagare l'eccezione al chiamante
+				// Last attempt: the exception is left to reach the caller
 				if (retries == _retryPolicy.MaxRetries)
 				{
 					return call();

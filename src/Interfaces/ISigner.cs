@@ -63,7 +63,7 @@ public interface ISigner : IDisposable
 	byte[] ReadCert(string certname);
 
 	/// <summary>
-	/// Waits for the cant the be detected.
+	/// Waits for the card to be detected.
 	/// </summary>
 	void WaitForEid();
 	

@@ -10,10 +10,9 @@ namespace eIDSigner.UI
 
         public override string ToString()
         {
-            string sep = " ";
             // Hundredths of a second are kept so that lines logged close together stay
             // distinguishable.
-            return string.Join(sep, [Timestamp.ToString("HH:mm:ss.ff"), Message]);
+            return string.Join(" ", [Timestamp.ToString("HH:mm:ss.ff"), Message]);
         }
     }
 }
